@@ -1,7 +1,6 @@
 // .sbdデータ（JSONテキスト）
 namespace Sbd
 {
-    [System.Serializable]
     public class SbdData
     {
         /// <summary>
@@ -15,7 +14,6 @@ namespace Sbd
     /// <summary>
     /// テクスチャ内の矩形
     /// </summary>
-    [System.Serializable]
     public class CellData
     {
         public float x;
@@ -24,14 +22,12 @@ namespace Sbd
         public float height;
     }
 
-    [System.Serializable]
     public class AnimePackData
     {
         public PartData[] parts;
         public AnimationData[] animations;
     }
 
-    [System.Serializable]
     public class PartData
     {
         public string name;
@@ -39,7 +35,6 @@ namespace Sbd
         public int parentIndex;
     }
 
-    [System.Serializable]
     public class AnimationData
     {
         public string name;
@@ -51,7 +46,6 @@ namespace Sbd
         public FrameData[][] frameData;
     }
 
-    [System.Serializable]
     public class FrameData
     {
         public int cellIndex;
