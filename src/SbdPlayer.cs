@@ -21,6 +21,7 @@ public class SbdPlayer : MonoBehaviour
     public class PartInfo
     {
         public int textureSetNo { get; set; }
+        public bool visible { get; set; } = true;
     }
 
     /// <summary>
@@ -105,6 +106,7 @@ public class SbdPlayer : MonoBehaviour
             ReleaseParts();
 
             _currentRs = rs;
+            _currentAnimeRef = null;
         }
     }
 
@@ -251,14 +253,13 @@ public class SbdPlayer : MonoBehaviour
                 CellRef cr = _currentRs.cellCache.GetReference(fds[i].cellIndex);
                 // textureSetNo must be in range for this cell's sprite array or indexing throws.
                 spr = cr.sprites[partInfo.textureSetNo];
+                sr.enabled = partInfo.visible;
             }
             else
             {
                 CellRef cr = _currentRs.cellCache.GetReference(0);
                 spr = cr.sprites[partInfo.textureSetNo];
 
-                // Nothing in this method turns the renderer back on; only SetPartVisible enables
-                // it again.
                 sr.enabled = false;
             }
 
@@ -286,6 +287,7 @@ public class SbdPlayer : MonoBehaviour
         {
             GameObject go = _parts[_currentAnimeRef.partIndices[partName]];
             go.renderer.enabled = isVisibled;
+            _partInfos[_currentAnimeRef.partIndices[partName]].visible = isVisibled;
         }
     }
 

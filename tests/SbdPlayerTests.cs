@@ -104,14 +104,20 @@ public class SbdPlayerTests
         player.Play("jump");
         Assert.False(arm.enabled);
         Assert.True(head.enabled);
+
+        player.SetPartVisible("head", false);
+        player.Play("walk");
+        Assert.True(arm.enabled);
+        Assert.False(head.enabled);
     }
 
     [Fact]
     public void DxtFormatTakesTheDxtTextures()
     {
+        SbdPlayer player = Create("walk");
         GameState.textureFormat = GameState.TextureFormat.DXT;
-        SbdPlayer player = SbdPlayer.Create("chara");
         player.SetData("chara");
+        PlayerLoop.RunFrame(null);
         player.Play("walk");
         GameState.textureFormat = GameState.TextureFormat.PNG;
 
