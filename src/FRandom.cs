@@ -15,7 +15,7 @@ public class FRandom
 
     public int RandomInt(int n)
     {
-        int v = (int)randomTable[_index];
+        int v = randomTable[_index];
         
         // Wraps after 256 draws and repeats the sequence.
         _index = (_index + 1) % 256;

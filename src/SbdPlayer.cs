@@ -64,7 +64,7 @@ public class SbdPlayer : MonoBehaviour
         float delta = Time.deltaTime;
         // Frames advanced this tick: delta times fps. Example: at 30 fps and a 0.05 s frame, 0.05
         // / (1/30) = 1.5 frames.
-        float frameStep = delta / (1f / (float)_currentAnimeRef.animationData.fps);
+        float frameStep = delta / (1f / _currentAnimeRef.animationData.fps);
         float nextPlayingFrame = _playingFrame + frameStep;
         int thisFrameNo = (int)nextPlayingFrame;
 
