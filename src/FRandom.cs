@@ -18,7 +18,7 @@ public class FRandom
         int v = randomTable[_index];
         
         // Wraps after 256 draws and repeats the sequence.
-        _index = (_index + 1) % 256;
+        _index = (_index + 1) % randomTable.Length;
         
         // n must be positive; zero throws and a negative n gives values of zero or below. Values
         // only range over the table's bytes, 0 to 255.
